@@ -1,0 +1,9 @@
+namespace Episerver.Marketing.Connector.MSDynamics.Services.DataClasses
+{
+    internal enum EntityObjectType
+    {
+        account,
+        contact,
+        lead
+    }
+}

@@ -1,0 +1,16 @@
+using System.Runtime.Serialization;
+
+namespace Episerver.Marketing.Connector.MSDynamics.Services.DataClasses.MyOrganizationCrmSdkTypes
+{
+    [DataContract]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("CrmSvcUtil", "7.0.0000.3048")]
+    public enum ContactState
+    {
+
+        [EnumMember]
+        Active,
+
+        [EnumMember]
+        Inactive,
+    }
+}

@@ -1,0 +1,25 @@
+namespace Episerver.Marketing.Connector.MSDynamics.Services.DataClasses.MyOrganizationCrmSdkTypes
+{
+
+
+    [System.Runtime.Serialization.DataContractAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("CrmSvcUtil", "7.0.0000.3048")]
+    public enum EntitlementState
+    {
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Draft,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Active,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Cancelled,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Expired,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Waiting,
+    }
+}

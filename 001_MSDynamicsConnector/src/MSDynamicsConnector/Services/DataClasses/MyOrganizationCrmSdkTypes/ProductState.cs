@@ -1,0 +1,22 @@
+namespace Episerver.Marketing.Connector.MSDynamics.Services.DataClasses.MyOrganizationCrmSdkTypes
+{
+
+
+    [System.Runtime.Serialization.DataContractAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("CrmSvcUtil", "7.0.0000.3048")]
+    public enum ProductState
+    {
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Active,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Inactive,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Draft,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UnderRevision,
+    }
+}

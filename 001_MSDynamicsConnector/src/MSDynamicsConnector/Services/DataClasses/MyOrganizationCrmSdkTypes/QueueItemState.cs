@@ -1,0 +1,16 @@
+namespace Episerver.Marketing.Connector.MSDynamics.Services.DataClasses.MyOrganizationCrmSdkTypes
+{
+
+
+    [System.Runtime.Serialization.DataContractAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("CrmSvcUtil", "7.0.0000.3048")]
+    public enum QueueItemState
+    {
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Active,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Inactive,
+    }
+}

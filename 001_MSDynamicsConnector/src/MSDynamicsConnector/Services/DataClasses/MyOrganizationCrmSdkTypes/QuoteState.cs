@@ -1,0 +1,22 @@
+namespace Episerver.Marketing.Connector.MSDynamics.Services.DataClasses.MyOrganizationCrmSdkTypes
+{
+
+
+    [System.Runtime.Serialization.DataContractAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("CrmSvcUtil", "7.0.0000.3048")]
+    public enum QuoteState
+    {
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Draft,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Active,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Won,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Closed,
+    }
+}

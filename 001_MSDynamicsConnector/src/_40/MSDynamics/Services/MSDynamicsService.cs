@@ -1,0 +1,178 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Xrm.Sdk;
+using Microsoft.Xrm.Sdk.Messages;
+using Microsoft.Xrm.Sdk.Metadata;
+using Episerver.Marketing.Connector.MSDynamics.Services.DataClasses;
+using Episerver.Marketing.Common.Exceptions;
+using static Episerver.Marketing.Connector.MSDynamics.Services.DataClasses.MyOrganizationCrmSdkTypes;
+using Episerver.Marketing.Connector.Framework.Data;
+using System.Diagnostics.CodeAnalysis;
+
+namespace Episerver.Marketing.Connector.MSDynamics.Services
+{
+    public class MSDynamicsService : IMSDynamicsService
+    {
+        private readonly IMSDynamicsRepository _mSDynamicsRepository;
+        public MSDynamicsService(IMSDynamicsRepository mSDynamicsRepository)
+        {
+            _mSDynamicsRepository = mSDynamicsRepository;
+        }
+
+        public Entity GetEntity(Guid instanceId, string entitytype, Guid id)
+        {
+            try
+            {
+                var retVal = _mSDynamicsRepository.GetEntity(instanceId, entitytype, id);
+                return retVal;
+            }
+            catch (Exception ex) when (ex.Message.Contains("Does Not Exist"))
+            {
+                return new Entity();
+            }
+            catch (Exception)
+            {
+                throw new ServiceUnavailableException("Error retrieving entity");
+            }
+        }
+
+        public Dictionary<string, string> GetEntityDefinition(Guid instanceId, string entityName)
+        {
+            var retVal = new Dictionary<string, string>();
+
+            RetrieveEntityRequest entityRequest = new RetrieveEntityRequest
+            {
+                EntityFilters = EntityFilters.Attributes,
+                LogicalName = entityName
+            };
+
+            var entityResponse = _mSDynamicsRepository.Execute(instanceId, entityRequest);
+
+            var entityMeta = entityResponse.EntityMetadata;
+
+            if (entityMeta != null)
+            {
+                foreach (var attr in entityMeta.Attributes.Where(a => a.SchemaName.ToLower() != "account_originating_lead" && a.IsValidForUpdate == true).OrderBy(a => a.SchemaName, StringComparer.InvariantCultureIgnoreCase))
+                {
+                    retVal.Add(attr.SchemaName, attr.SchemaName);
+                }
+            }
+
+            return retVal;
+        }
+
+        public void Authenticate(Guid instanceId)
+        {
+            _mSDynamicsRepository.Authenticate(instanceId);
+        }
+
+        public void Authenticate(ConnectorCredentials connectorCredentials)
+        {
+            _mSDynamicsRepository.Authenticate(connectorCredentials);
+        }
+
+        public string SaveEntity(Guid instanceId, string entityname, Dictionary<string, string> fields)
+        {
+            var retVal = Guid.Empty;
+            var entity = GetEntityObject(entityname, fields);
+
+            if (entity.Attributes.Any())
+            {
+                var attributes = fields.Where(f => !entity.Attributes.ContainsKey(f.Key.ToLower()));
+                if (attributes.Any())
+                {
+                    foreach (var attr in attributes)
+                    {
+                        var name = attr.Key.ToLower();
+                        if (name != "id")
+                            entity[name] = attr.Value;
+                    }
+                }
+            }
+
+            var shouldUpdate = _mSDynamicsRepository.ShouldUpdateEntity(instanceId);
+            if (shouldUpdate && entity.Id != Guid.Empty)
+            {
+                retVal = _mSDynamicsRepository.UpdateEntity(instanceId, entity);
+            }
+            else
+            {
+                if (!shouldUpdate)
+                    entity.Id = Guid.NewGuid();
+                
+                retVal = _mSDynamicsRepository.CreateEntity(instanceId, entity);
+            }
+
+            return retVal.ToString();
+        }
+
+        private Entity GetEntityObject(string type, Dictionary<string, string> fields)
+        {
+
+            switch (type)
+            {
+                case "account":
+                    return GetObject<Account>(fields);
+                case "contact":
+                    return GetObject<Contact>(fields);
+                default:
+                    return GetObject<Lead>(fields);
+            }
+        }
+
+        public bool IsAuthenticated(Guid instanceId)
+        {
+            return _mSDynamicsRepository.IsAuthenticated(instanceId);
+        }
+
+        public bool IsAuthenticated(ConnectorCredentials connectorCredentials)
+        {
+            return _mSDynamicsRepository.IsAuthenticated(connectorCredentials);
+        }
+
+        private T GetObject<T>(IEnumerable<KeyValuePair<string, string>> dict)
+        {
+            Type type = typeof(T);
+            var obj = Activator.CreateInstance(type);
+
+            foreach (var kv in dict)
+            {
+                var prop = type.GetProperty(kv.Key);
+                object value = null;
+                if (prop != null)
+                {
+                    try
+                    {
+                        var t = IsNullableType(prop.PropertyType) ? Nullable.GetUnderlyingType(prop.PropertyType) : prop.PropertyType;
+                        if (t == typeof(Money))
+						{
+                            Decimal temp;
+							value = Convert.ChangeType(new Money { Value = Decimal.TryParse(kv.Value,out temp) ? temp : Decimal.Zero}, t);
+						}
+                        else if (t == typeof(Guid))
+						{
+							value = Guid.Parse(kv.Value);
+						}
+                        else
+						{
+							value = Convert.ChangeType(kv.Value, t);
+
+						}
+					}
+                    catch (InvalidCastException) { }
+
+                    prop.SetValue(obj, value);
+                }
+            }
+
+            return (T)obj;
+        }
+
+        private static bool IsNullableType(Type type)
+        {
+            return type.IsGenericType && type.GetGenericTypeDefinition().Equals(typeof(Nullable<>));
+        }
+
+    }
+}

@@ -1,0 +1,10 @@
+namespace EPiServer.MarketingAutomation.MSDynamicsService.Contracts.DataClasses
+{
+
+	public enum EntityObjectType
+	{
+		lead,
+		account,
+		contact
+	}
+}

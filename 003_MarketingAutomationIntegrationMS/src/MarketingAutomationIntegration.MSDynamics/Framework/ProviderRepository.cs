@@ -1,0 +1,45 @@
+using System.Linq;
+using EPiServer.Data;
+using EPiServer.Data.Dynamic;
+using EPiServer.MarketingAutomationIntegration.Core;
+using EPiServer.MarketingAutomationIntegration.MSDynamics.Contracts.DataClasses;
+using EPiServer.ServiceLocation;
+
+namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Framework
+{
+	[System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
+	[ServiceConfiguration(typeof(IProviderRepository))]
+	public class ProviderRepository : IProviderRepository
+	{
+		public string GetTrackingCookie(int listId)
+		{
+			return Utilities.GetTrackingCookie(string.Format("_msdmai_trk_{0}", listId));
+		}
+
+		/// <summary>
+		/// Upserts the tracking cookie.
+		/// </summary>
+		/// <param name="cookie">The cookie.</param>
+		/// <param name="value">The value.</param>
+		public void UpsertTrackingCookie(string cookie, object value)
+		{
+			Utilities.UpsertTrackingCookie(cookie, value); 
+		}
+
+		/// <summary>
+		/// Gets the provider settings.
+		/// </summary>
+		/// <returns></returns>
+		public IProviderSettings GetProviderSettings()
+		{
+			var settings = DynamicDataStoreFactory.Instance.GetStore(typeof(MSDynamicsSettings)).LoadAll<MSDynamicsSettings>().OrderBy(x => x.LastUpdated).FirstOrDefault(x =>( x.UserName != null));
+
+			return settings;
+		}
+
+		public void DeleteProviderSettings(Identity Id)
+		{
+			DynamicDataStoreFactory.Instance.GetStore(typeof(MSDynamicsSettings)).Delete(Id);
+		}
+	}
+}
