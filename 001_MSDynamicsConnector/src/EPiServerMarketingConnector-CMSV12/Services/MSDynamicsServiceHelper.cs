@@ -9,7 +9,7 @@ using Microsoft.Xrm.Sdk.Client;
 using Microsoft.Xrm.Sdk.Messages;
 using Microsoft.Xrm.Sdk.Metadata;
 using Microsoft.Xrm.Sdk.Query;
-using Microsoft.Xrm.Tooling.Connector;
+using Microsoft.PowerPlatform.Dataverse.Client;
 
 using Episerver.Marketing.Common.Exceptions;
 
@@ -42,7 +42,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
                                        + ";Password=" + password + ";AppId=" + appId
                                        + ";RedirectUri=http://google.com;LoginPrompt=Auto";
 
-                crmServiceClient = new CrmServiceClient(crmConnString);
+                crmServiceClient = new ServiceClient(crmConnString);
             }
             catch (Exception ex)
             {

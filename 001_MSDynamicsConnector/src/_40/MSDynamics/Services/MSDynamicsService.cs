@@ -6,7 +6,7 @@ using Microsoft.Xrm.Sdk.Messages;
 using Microsoft.Xrm.Sdk.Metadata;
 using Episerver.Marketing.Connector.MSDynamics.Services.DataClasses;
 using Episerver.Marketing.Common.Exceptions;
-using static Episerver.Marketing.Connector.MSDynamics.Services.DataClasses.MyOrganizationCrmSdkTypes;
+using Episerver.Marketing.Connector.MSDynamics.Services.DataClasses.MyOrganizationCrmSdkTypes;
 using Episerver.Marketing.Connector.Framework.Data;
 using System.Diagnostics.CodeAnalysis;
 
