@@ -85,3 +85,25 @@ namespace EPiServer.Shell.Modules
         public IList<ModuleDetails> Items { get; } = new List<ModuleDetails>();
     }
 }
+
+// Namespaces that the connector's _ViewImports.cshtml imports; none of the CMS's types in them is called there.
+namespace EPiServer.Core
+{
+    internal static class NamespaceImported
+    {
+    }
+}
+
+namespace EPiServer.Web.Mvc.Html
+{
+    internal static class NamespaceImported
+    {
+    }
+}
+
+namespace EPiServer.Web.Routing
+{
+    internal static class NamespaceImported
+    {
+    }
+}
