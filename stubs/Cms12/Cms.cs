@@ -86,6 +86,22 @@ namespace EPiServer.Shell.Modules
     }
 }
 
+namespace EPiServer.Framework.Web.Mvc.Html
+{
+    using Microsoft.AspNetCore.Html;
+    using Microsoft.AspNetCore.Mvc.Rendering;
+    using Microsoft.Extensions.DependencyInjection;
+
+    public static class TranslateExtensions
+    {
+        /// <summary>The text of a lang file key, HTML-encoded.</summary>
+        public static IHtmlContent Translate(this IHtmlHelper html, string resourceKey)
+        {
+            return new HtmlString(System.Net.WebUtility.HtmlEncode(html.ViewContext.HttpContext.RequestServices.GetRequiredService<Localization.LocalizationService>().GetString(resourceKey)));
+        }
+    }
+}
+
 // Namespaces that the connector's _ViewImports.cshtml imports; none of the CMS's types in them is called there.
 namespace EPiServer.Core
 {

@@ -1,4 +1,5 @@
-// Stand-in for EPiServer CMS 12 localization: the texts of the lang XML files under the application's lang folder.
+// Stand-in for EPiServer CMS localization (CMS 12, and CMS 7 to 11 through stubs/Cms11): the texts of the lang XML
+// files under the application's lang folder (or bin/lang in a web site).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,12 +12,15 @@ namespace EPiServer.Framework.Localization
     {
         private readonly Dictionary<string, string> _texts = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
+        private static LocalizationService _current;
+
+        public static LocalizationService Current => _current ?? (_current = new LocalizationService());
+
         public LocalizationService()
         {
-            var folder = Path.Combine(AppContext.BaseDirectory, "lang");
-            if (!Directory.Exists(folder))
-                return;
-            foreach (var language in Directory.GetFiles(folder, "*.xml").SelectMany(f => XDocument.Load(f).Root.Elements("language")))
+            var files = new[] { "lang", "bin/lang" }.Select(f => Path.Combine(AppContext.BaseDirectory, f)).Where(Directory.Exists)
+                .SelectMany(f => Directory.GetFiles(f, "*.xml"));
+            foreach (var language in files.SelectMany(f => XDocument.Load(f).Root.Elements("language")))
             {
                 foreach (var text in language.Descendants().Where(e => !e.HasElements))
                     _texts["/" + string.Join("/", text.AncestorsAndSelf().TakeWhile(e => e != language).Reverse().Select(e => e.Name.LocalName))] = text.Value;
@@ -31,22 +35,6 @@ namespace EPiServer.Framework.Localization
         public string GetString(string resourceKey, string fallback)
         {
             return _texts.TryGetValue(resourceKey, out var text) ? text : fallback;
-        }
-    }
-}
-
-namespace EPiServer.Framework.Web.Mvc.Html
-{
-    using Microsoft.AspNetCore.Html;
-    using Microsoft.AspNetCore.Mvc.Rendering;
-    using Microsoft.Extensions.DependencyInjection;
-
-    public static class TranslateExtensions
-    {
-        /// <summary>The text of a lang file key, HTML-encoded.</summary>
-        public static IHtmlContent Translate(this IHtmlHelper html, string resourceKey)
-        {
-            return new HtmlString(System.Net.WebUtility.HtmlEncode(html.ViewContext.HttpContext.RequestServices.GetRequiredService<Localization.LocalizationService>().GetString(resourceKey)));
         }
     }
 }

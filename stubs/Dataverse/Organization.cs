@@ -22,7 +22,7 @@ namespace Microsoft.PowerPlatform.Dataverse.Client
                 Attr(new StringAttributeMetadata(), "FirstName", "First Name"),
                 Attr(new StringAttributeMetadata(), "LastName", "Last Name"),
                 Attr(new StringAttributeMetadata(), "FullName", "Name", create: false, update: false),
-                Attr(new StringAttributeMetadata(), "EMailAddress1", "Email"),
+                Attr(new StringAttributeMetadata(), "EMailAddress1", "Email Address"),
                 Attr(new StringAttributeMetadata(), "Telephone1", "Business Phone"),
                 Attr(new StringAttributeMetadata(), "CompanyName", "Company Name"),
                 Attr(new StringAttributeMetadata(), "Subject", "Topic"),
@@ -38,7 +38,7 @@ namespace Microsoft.PowerPlatform.Dataverse.Client
             Entity("account", "name",
                 Attr(new UniqueIdentifierAttributeMetadata(), "AccountId", "Account", create: true, update: false),
                 Attr(new StringAttributeMetadata(), "Name", "Account Name"),
-                Attr(new StringAttributeMetadata(), "EMailAddress1", "Email"),
+                Attr(new StringAttributeMetadata(), "EMailAddress1", "Email Address"),
                 Attr(new StringAttributeMetadata(), "Telephone1", "Main Phone"),
                 Attr(new MoneyAttributeMetadata(), "Revenue", "Annual Revenue"),
                 Attr(new IntegerAttributeMetadata(), "NumberOfEmployees", "Number of Employees"),
@@ -50,7 +50,7 @@ namespace Microsoft.PowerPlatform.Dataverse.Client
                 Attr(new StringAttributeMetadata(), "FirstName", "First Name"),
                 Attr(new StringAttributeMetadata(), "LastName", "Last Name"),
                 Attr(new StringAttributeMetadata(), "FullName", "Full Name", create: false, update: false),
-                Attr(new StringAttributeMetadata(), "EMailAddress1", "Email"),
+                Attr(new StringAttributeMetadata(), "EMailAddress1", "Email Address"),
                 Attr(new StringAttributeMetadata(), "Telephone1", "Business Phone"),
                 Attr(new StringAttributeMetadata(), "JobTitle", "Job Title"),
                 Attr(new PicklistAttributeMetadata { OptionSet = Options("Male", "Female") }, "GenderCode", "Gender"),
@@ -212,7 +212,7 @@ namespace Microsoft.PowerPlatform.Dataverse.Client
         {
             attribute.SchemaName = schemaName;
             attribute.LogicalName = schemaName.ToLowerInvariant();
-            attribute.DisplayName = new Label(label, 1033);
+            attribute.DisplayName = Label(label);
             Set(attribute, nameof(AttributeMetadata.IsValidForCreate), (bool?)create);
             Set(attribute, nameof(AttributeMetadata.IsValidForUpdate), (bool?)update);
             return attribute;
@@ -222,8 +222,14 @@ namespace Microsoft.PowerPlatform.Dataverse.Client
         {
             var options = new OptionSetMetadata();
             for (var i = 0; i < labels.Length; i++)
-                options.Options.Add(new OptionMetadata(new Label(labels[i], 1033), i + 1));
+                options.Options.Add(new OptionMetadata(Label(labels[i]), i + 1));
             return options;
+        }
+
+        // A label in the user's language, as CRM gives it.
+        private static Label Label(string text)
+        {
+            return new Label(new LocalizedLabel(text, 1033), new[] { new LocalizedLabel(text, 1033) });
         }
 
         // The SDK's metadata classes set these only when they are read from CRM.

@@ -3,6 +3,7 @@ using EPiServer.Data;
 using EPiServer.Data.Dynamic;
 using EPiServer.MarketingAutomationIntegration.Core;
 using EPiServer.MarketingAutomationIntegration.MSDynamics.Contracts.DataClasses;
+using EPiServer.MarketingAutomationIntegration.MSDynamics.Contracts.Interfaces;
 using EPiServer.ServiceLocation;
 
 namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Framework

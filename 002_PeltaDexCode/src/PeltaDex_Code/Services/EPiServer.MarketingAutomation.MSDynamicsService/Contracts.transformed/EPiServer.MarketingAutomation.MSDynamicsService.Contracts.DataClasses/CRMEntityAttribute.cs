@@ -1,6 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 
-namespace Episerver.Marketing.Connector.MSDynamics.Services.DataClasses
+namespace EPiServer.MarketingAutomation.MSDynamicsService.Contracts.DataClasses
 {
     [ExcludeFromCodeCoverage]
     public class EntityAttribute
