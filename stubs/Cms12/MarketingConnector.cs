@@ -2,7 +2,6 @@
 // store, the base connector form controller and model, and the schema updater base. Called members only.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using Episerver.Marketing.Connector.Framework;
@@ -67,7 +66,7 @@ namespace Episerver.Marketing.Connector.Framework
         public void ConfigureContainer(ServiceConfigurationContext context)
         {
             context.Services.AddLogging();
-            context.Services.TryAddSingleton<LocalizationService>();
+            context.Services.TryAddSingleton(LocalizationService.Current);
             context.Services.TryAddSingleton<IMarketingConnectorManager, Internal.MarketingConnectorManager>();
             context.Services.TryAddSingleton<ILoggingHelper, Internal.LoggingHelper>();
         }
