@@ -70,6 +70,21 @@ namespace Episerver.Marketing.Connector.MSDynamics.Tests
             Assert.Equal("From the web", lead["description"]);
         }
 
+        [Fact] // C6: fields named by their logical names only, and a blank optional field
+        public void CreateEntity_KeepsFieldsWithoutTypedPropertyAndLeavesBlankFieldsEmpty()
+        {
+            var connector = _host.Connector();
+            var lead = Source(connector, "lead");
+
+            var id = connector.CreateEntity(lead, new Dictionary<string, string> { { "firstname", "Grace" }, { "lastname", "Hopper" } });
+            Assert.Equal("Grace Hopper", _host.Crm().Retrieve("lead", Guid.Parse(id), new ColumnSet(true))["fullname"]);
+
+            id = connector.CreateEntity(lead, new Dictionary<string, string> { { "FirstName", "Ada" }, { "NumberOfEmployees", "" } });
+            var record = _host.Crm().Retrieve("lead", Guid.Parse(id), new ColumnSet(true));
+            Assert.Equal("Ada", record["firstname"]);
+            Assert.Null(record.GetAttributeValue<int?>("numberofemployees"));
+        }
+
         [Fact] // C7: update setting on
         public void UpdateEntity_UpdatesTheRecordWhenTheSettingIsOn()
         {
@@ -115,6 +130,18 @@ namespace Episerver.Marketing.Connector.MSDynamics.Tests
             Assert.Equal("Contoso", profile.Fields["Name"]);
             Assert.Equal("5000", profile.Fields["Revenue"]);
             Assert.Equal("Grace Hopper", profile.Fields["PrimaryContactId"]);
+        }
+
+        [Fact] // C8: an option set gives its value
+        public void GetEntity_GivesOptionSetValues()
+        {
+            var connector = _host.Connector();
+            var lead = new Entity("lead") { ["firstname"] = "Ada", ["leadqualitycode"] = new OptionSetValue(2) };
+            var id = _host.Crm().Create(lead).ToString();
+
+            var profile = connector.GetEntity(Source(connector, "lead"), id);
+
+            Assert.Equal("2", profile.Fields["LeadQualityCode"]);
         }
 
         [Fact] // C8: a missing record gives an empty profile

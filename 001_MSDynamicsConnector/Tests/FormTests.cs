@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Episerver.Marketing.Connector.MSDynamics.Internal;
 using EPiServer.Data;
@@ -6,6 +7,8 @@ using EPiServer.Data.SchemaUpdates;
 using EPiServer.ServiceLocation;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.PowerPlatform.Dataverse.Client;
+using Microsoft.Xrm.Sdk.Query;
 using Xunit;
 
 namespace Episerver.Marketing.Connector.MSDynamics.Tests
@@ -65,15 +68,35 @@ namespace Episerver.Marketing.Connector.MSDynamics.Tests
             Assert.True(saved.GetBoolValue("UpdateEntity"));
         }
 
-        [Theory] // C3: an empty field, an unsupported CRM address
+        [Theory] // C3: an empty field, an unsupported CRM address, an address no client can be made for
         [InlineData("https://contoso.crm.dynamics.com", "")]
         [InlineData("https://crm.contoso.local", "secret")]
+        [InlineData("contoso.crm.dynamics.com", "secret")]
         public void CreateOrUpdate_RefusesWithMessageAndSavesNothing(string crmAddress, string password)
         {
             var result = Assert.IsType<BadRequestObjectResult>(Controller().CreateOrUpdate(Model(crmAddress, password)));
 
             Assert.Equal("The settings could not be saved. Check the fields and the CRM credentials.", result.Value);
             Assert.Empty(_host.Manager.GetActiveConnectorCredentials(Constants.MSDynamicsConnectorId));
+        }
+
+        [Fact] // C3: an edited instance's credentials are tested again, then used
+        public void CreateOrUpdate_TestsAndUsesEditedCredentials()
+        {
+            var model = Model(_host.CrmAddress);
+            Assert.IsType<OkResult>(Controller().CreateOrUpdate(model));
+
+            model.CrmAddress = "contoso.crm.dynamics.com";
+            Assert.IsType<BadRequestObjectResult>(Controller().CreateOrUpdate(model));
+            var other = $"https://org{Guid.NewGuid():N}.crm4.dynamics.com";
+            model.CrmAddress = other;
+            Assert.IsType<OkResult>(Controller().CreateOrUpdate(model));
+
+            var connector = ActivatorUtilities.CreateInstance<MSDynamicsConnector>(_host.Services);
+            connector.InstanceId = model.ConnectorInstanceId;
+            var id = connector.CreateEntity(connector.GetDataSources().First(), new Dictionary<string, string> { { "FirstName", "Ada" } });
+            var crm = new ServiceClient($"Url={other};Username=admin;Password=secret");
+            Assert.Equal("Ada", crm.Retrieve("lead", Guid.Parse(id), new ColumnSet(true))["firstname"]);
         }
 
         [Fact] // C9

@@ -106,7 +106,7 @@ namespace Episerver.Marketing.Connector.MSDynamics
 
                             if (type.FullName.ToLower().StartsWith("microsoft.xrm"))
                             {
-                                if (type.Equals(typeof(Money)))
+                                if (type.Equals(typeof(Money)) || type.Equals(typeof(OptionSetValue)))
                                     value = type.GetProperty("Value").GetValue(field.Value).ToString();
                                 else if (type.Equals(typeof(EntityReference)))
                                     value = type.GetProperty("Name").GetValue(field.Value).ToString();

@@ -64,6 +64,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
         {
             try
             {
+                ServiceClients.Remove(credentials.ConnectorInstanceId);
                 var config = GetConfigurationFromCredential(credentials);
                 if (config == null)
                     throw new ConfigurationInvalidException($"Error authenticating with CRM instacne - {credentials.ConnectorInstanceId}");
@@ -125,7 +126,9 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
             if (!credentials.CredentialFields[CrmAddress].ToString().EndsWith(".dynamics.com", StringComparison.InvariantCultureIgnoreCase))
                 throw new ConfigurationInvalidException($"Unsupported or invalid CRM installation");
 
-            _ = GetConfigurationFromCredential(credentials);
+            ServiceClients.Remove(credentials.ConnectorInstanceId);
+            if (GetConfigurationFromCredential(credentials) == null)
+                throw new ConfigurationInvalidException($"Error authenticating with CRM instacne - {credentials.ConnectorInstanceId}");
         }
 
         public Guid GetUser(Guid instanceId)

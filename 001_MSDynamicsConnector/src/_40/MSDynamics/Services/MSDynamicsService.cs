@@ -77,7 +77,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
             var retVal = Guid.Empty;
             var entity = GetEntityObject(entityname, fields);
 
-            if (entity.Attributes.Any())
+            if (fields.Any())
             {
                 var attributes = fields.Where(f => !entity.Attributes.ContainsKey(f.Key.ToLower()));
                 if (attributes.Any())
@@ -154,6 +154,10 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
 						{
 							value = Guid.Parse(kv.Value);
 						}
+                        else if (t == typeof(OptionSetValue))
+						{
+							value = new OptionSetValue(int.Parse(kv.Value));
+						}
                         else
 						{
 							value = Convert.ChangeType(kv.Value, t);
@@ -161,6 +165,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
 						}
 					}
                     catch (InvalidCastException) { }
+                    catch (FormatException) { }
 
                     prop.SetValue(obj, value);
                 }
