@@ -488,6 +488,7 @@ namespace EPiServer.CRMConnector.Infrastructure
             }
             catch (System.Exception)
             {
+                throw;
             }
             return rtnVal;
         }
@@ -559,7 +560,7 @@ namespace EPiServer.CRMConnector.Infrastructure
                                 {
                                     Value = new MSCRMConnector.draviVan.CrmDateTime
                                     {
-                                        Value = dtval.ToString(),
+                                        Value = dtval.ToString("s", System.Globalization.CultureInfo.InvariantCulture),
                                     }
                                 };
                             }
