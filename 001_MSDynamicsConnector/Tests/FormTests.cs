@@ -7,7 +7,6 @@ using EPiServer.Data.SchemaUpdates;
 using EPiServer.ServiceLocation;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.PowerPlatform.Dataverse.Client;
 using Microsoft.Xrm.Sdk.Query;
 using Xunit;
 
@@ -95,8 +94,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Tests
             var connector = ActivatorUtilities.CreateInstance<MSDynamicsConnector>(_host.Services);
             connector.InstanceId = model.ConnectorInstanceId;
             var id = connector.CreateEntity(connector.GetDataSources().First(), new Dictionary<string, string> { { "FirstName", "Ada" } });
-            var crm = new ServiceClient($"Url={other};Username=admin;Password=secret");
-            Assert.Equal("Ada", crm.Retrieve("lead", Guid.Parse(id), new ColumnSet(true))["firstname"]);
+            Assert.Equal("Ada", _host.Crm(other).Retrieve("lead", Guid.Parse(id), new ColumnSet(true))["firstname"]);
         }
 
         [Fact] // C9

@@ -56,10 +56,10 @@ namespace Episerver.Marketing.Connector.MSDynamics.Tests
             return connector;
         }
 
-        /// <summary>Another client of the same CRM organization.</summary>
-        public ServiceClient Crm()
+        /// <summary>Another client of the same CRM organization, or of the one at the address given.</summary>
+        public ServiceClient Crm(string crmAddress = null)
         {
-            return new ServiceClient($"AuthType=OAuth;Url={CrmAddress};Username=admin@contoso.onmicrosoft.com;Password=secret");
+            return new ServiceClient($"AuthType=OAuth;Url={crmAddress ?? CrmAddress};Username=admin@contoso.onmicrosoft.com;Password=secret");
         }
     }
 }
