@@ -22,7 +22,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Tests
             return connector.GetDataSources().Single(d => d.Name == name);
         }
 
-        [Fact] // C1
+        [Fact]
         public void ConfigureContainer_RegistersRepositoryServiceAndProtectedModule()
         {
             Assert.IsType<MSDynamicsRepository>(_host.Services.GetService<IMSDynamicsRepository>());
@@ -31,7 +31,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Tests
             Assert.Single(modules, m => m.Name == "Episerver.Marketing.Connector.MSDynamics");
         }
 
-        [Fact] // C4
+        [Fact]
         public void GetDataSources_GivesLeadAccountContact()
         {
             var sources = _host.Connector().GetDataSources().ToList();
@@ -39,7 +39,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Tests
             Assert.Equal(new long[] { 0, 1, 2 }, sources.Select(s => s.Id));
         }
 
-        [Fact] // C5
+        [Fact]
         public void GetDataSourceFields_GivesUpdatableAttributesSorted()
         {
             var fields = _host.Connector().GetDataSourceFields(0).Select(f => f.Name).ToList();
@@ -47,14 +47,14 @@ namespace Episerver.Marketing.Connector.MSDynamics.Tests
                 "LastName", "LeadQualityCode", "NumberOfEmployees", "ParentAccountId", "Revenue", "Subject", "Telephone1" }, fields);
         }
 
-        [Fact] // C5: the originating lead and attributes not valid for update are left out
+        [Fact] // the originating lead and attributes not valid for update are left out
         public void GetDataSourceFields_LeavesOutOriginatingLeadAndReadOnlyAttributes()
         {
             var fields = _host.Connector().GetDataSourceFields(1).Select(f => f.Name).ToList();
             Assert.Equal(new[] { "EMailAddress1", "Name", "NumberOfEmployees", "PrimaryContactId", "Revenue", "Telephone1" }, fields);
         }
 
-        [Fact] // C6
+        [Fact]
         public void CreateEntity_SavesTheSubmissionAsNewRecord()
         {
             var connector = _host.Connector();
@@ -70,7 +70,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Tests
             Assert.Equal("From the web", lead["description"]);
         }
 
-        [Fact] // C6: fields named by their logical names only, and a blank optional field
+        [Fact] // fields named by their logical names only, and a blank optional field
         public void CreateEntity_KeepsFieldsWithoutTypedPropertyAndLeavesBlankFieldsEmpty()
         {
             var connector = _host.Connector();
@@ -85,7 +85,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Tests
             Assert.Null(record.GetAttributeValue<int?>("numberofemployees"));
         }
 
-        [Fact] // C7: update setting on
+        [Fact] // update setting on
         public void UpdateEntity_UpdatesTheRecordWhenTheSettingIsOn()
         {
             var connector = _host.Connector(updateEntity: true);
@@ -100,7 +100,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Tests
             Assert.Equal("Ada", record["firstname"]);
         }
 
-        [Fact] // C7: update setting off
+        [Fact] // update setting off
         public void UpdateEntity_CreatesAnotherRecordWhenTheSettingIsOff()
         {
             var connector = _host.Connector(updateEntity: false);
@@ -113,7 +113,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Tests
             Assert.Equal("Analyst", _host.Crm().Retrieve("contact", Guid.Parse(id), new ColumnSet(true))["jobtitle"]);
         }
 
-        [Fact] // C8
+        [Fact]
         public void GetEntity_GivesFieldsWithMoneyValuesAndLookupNames()
         {
             var connector = _host.Connector();
@@ -132,7 +132,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Tests
             Assert.Equal("Grace Hopper", profile.Fields["PrimaryContactId"]);
         }
 
-        [Fact] // C8: an option set gives its value
+        [Fact] // an option set gives its value
         public void GetEntity_GivesOptionSetValues()
         {
             var connector = _host.Connector();
@@ -144,7 +144,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Tests
             Assert.Equal("2", profile.Fields["LeadQualityCode"]);
         }
 
-        [Fact] // C8: a missing record gives an empty profile
+        [Fact] // a missing record gives an empty profile
         public void GetEntity_OfMissingRecordGivesEmptyProfile()
         {
             var connector = _host.Connector();
@@ -178,7 +178,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Tests
             Assert.StartsWith("Error authenticating with CRM", ex.Message);
         }
 
-        [Fact] // C10
+        [Fact]
         public void AuthenticationService_RefusesUnsupportedAddress()
         {
             var service = new MSDynamicsAuthenticationService(new MSDynamicsServiceHelper());

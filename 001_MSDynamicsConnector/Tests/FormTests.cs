@@ -37,7 +37,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Tests
             };
         }
 
-        [Fact] // C2
+        [Fact]
         public void GetConnectorForm_HoldsTheStoredInstancesValues()
         {
             var credentials = _host.Credentials(updateEntity: true);
@@ -54,7 +54,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Tests
             Assert.True(model.UpdateEntity);
         }
 
-        [Fact] // C3
+        [Fact]
         public void CreateOrUpdate_SavesGoodCredentials()
         {
             var model = Model(_host.CrmAddress + "/");
@@ -67,7 +67,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Tests
             Assert.True(saved.GetBoolValue("UpdateEntity"));
         }
 
-        [Theory] // C3: an empty field, an unsupported CRM address, an address no client can be made for
+        [Theory] // an empty field, an unsupported CRM address, an address no client can be made for
         [InlineData("https://contoso.crm.dynamics.com", "")]
         [InlineData("https://crm.contoso.local", "secret")]
         [InlineData("contoso.crm.dynamics.com", "secret")]
@@ -79,7 +79,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Tests
             Assert.Empty(_host.Manager.GetActiveConnectorCredentials(Constants.MSDynamicsConnectorId));
         }
 
-        [Fact] // C3: an edited instance's credentials are tested again, then used
+        [Fact] // an edited instance's credentials are tested again, then used
         public void CreateOrUpdate_TestsAndUsesEditedCredentials()
         {
             var model = Model(_host.CrmAddress);
@@ -97,7 +97,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Tests
             Assert.Equal("Ada", _host.Crm(other).Retrieve("lead", Guid.Parse(id), new ColumnSet(true))["firstname"]);
         }
 
-        [Fact] // C9
+        [Fact]
         public void SchemaUpdater_ReportsItsStatusAndRunsItsUpgradeScript()
         {
             ServiceLocator.Current = _host.Services;

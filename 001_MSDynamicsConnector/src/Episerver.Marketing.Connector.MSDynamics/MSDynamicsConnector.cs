@@ -20,13 +20,13 @@ namespace Episerver.Marketing.Connector.MSDynamics
         private const string ContactName = "contact";
 
         private readonly IMSDynamicsService _msDynamicsService;
-        private readonly IMSDynamicsRepository _mSDynamicsRepository;
+        private readonly IMSDynamicsRepository _msDynamicsRepository;
         public string Name { get; set; } = "Microsoft Dynamics CRM";
 
-        public MSDynamicsConnector(IMSDynamicsService msDynamicsService, IMSDynamicsRepository mSDynamicsRepository)
+        public MSDynamicsConnector(IMSDynamicsService msDynamicsService, IMSDynamicsRepository msDynamicsRepository)
         {
             _msDynamicsService = msDynamicsService;
-            _mSDynamicsRepository = mSDynamicsRepository;
+            _msDynamicsRepository = msDynamicsRepository;
         }
 
         public Guid Id => Constants.MSDynamicsConnectorId;
@@ -37,8 +37,7 @@ namespace Episerver.Marketing.Connector.MSDynamics
         {
             _msDynamicsService.Authenticate(InstanceId);
 
-            var sId = _msDynamicsService.SaveEntity(InstanceId, dataSource.Name, entityFields);
-            return sId;
+            return _msDynamicsService.SaveEntity(InstanceId, dataSource.Name, entityFields);
         }
         [ExcludeFromCodeCoverage]//notImplemented
         public string CreateEntity(SubmissionTarget submissionTarget, Dictionary<string, string> entityFields)
@@ -53,7 +52,7 @@ namespace Episerver.Marketing.Connector.MSDynamics
             var dataSource = GetDataSources().First(ds => ds.Id.Equals(id));
             var fields = _msDynamicsService.GetEntityDefinition(InstanceId, dataSource.Name);
             int count = 0;
-            return fields.Select(def => new Field { Id = count++, Name = def.Value }).ToList<Field>();
+            return fields.Select(def => new Field { Id = count++, Name = def.Value }).ToList();
         }
 
         public IEnumerable<ConnectorDataSource> GetDataSources()
@@ -87,11 +86,10 @@ namespace Episerver.Marketing.Connector.MSDynamics
             _msDynamicsService.Authenticate(InstanceId);
 
             var retVal = new EntityProfile() { Id = entityId };
-            Guid activKey = Guid.Empty;
-            Guid.TryParse(entityId, out activKey);
+            Guid.TryParse(entityId, out Guid entityGuid);
             try
             {
-                var fields = _msDynamicsService.GetEntity(InstanceId, dataSource.Name, activKey);
+                var fields = _msDynamicsService.GetEntity(InstanceId, dataSource.Name, entityGuid);
                 var info = new Dictionary<string, string>();
                 var dataFields = GetDataSourceFields(dataSource.Id).Select(f => f.Name);
 
@@ -135,15 +133,13 @@ namespace Episerver.Marketing.Connector.MSDynamics
         {
             _msDynamicsService.Authenticate(InstanceId);
 
-            var shouldUpdate = _mSDynamicsRepository.ShouldUpdateEntity(InstanceId);
+            var shouldUpdate = _msDynamicsRepository.ShouldUpdateEntity(InstanceId);
             if (shouldUpdate && !entityFields.ContainsKey("Id"))
             {
-                Guid activKey;
-                Guid.TryParse(entityId, out activKey);
-                entityFields.Add("Id", activKey.ToString());
+                Guid.TryParse(entityId, out Guid entityGuid);
+                entityFields.Add("Id", entityGuid.ToString());
             }
-            var sId = _msDynamicsService.SaveEntity(InstanceId, dataSource.Name, entityFields);
-            return sId;
+            return _msDynamicsService.SaveEntity(InstanceId, dataSource.Name, entityFields);
         }
 
         [ExcludeFromCodeCoverage]//notImplemented

@@ -55,9 +55,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
 
         public bool IsAuthenticated(Guid instanceId)
         {
-            var isAuth = GetClient(instanceId) != null;
-
-            return isAuth;
+            return GetClient(instanceId) != null;
         }
 
         public bool IsAuthenticated(ConnectorCredentials credentials)
@@ -73,8 +71,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
                     throw new ConfigurationInvalidException($"Unsupported or invalid CRM installation");
 
                 AddServiceClient(credentials.ConnectorInstanceId, config);
-                bool isAuth = GetUser(credentials.ConnectorInstanceId) != default(Guid);
-                return isAuth;
+                return GetUser(credentials.ConnectorInstanceId) != default(Guid);
             }
             catch
             {
@@ -135,11 +132,9 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
         {
             if (!ServiceClients.ContainsKey(instanceId))
                 throw new ConfigurationInvalidException($"Error setting organization proxy for instance {instanceId}");
-            Guid retVal = Guid.Empty;
             WhoAmIRequest systemUserRequest = new WhoAmIRequest();
             var response = ServiceClients[instanceId].Execute(systemUserRequest) as WhoAmIResponse;
-            retVal = response.UserId;
-            return retVal;
+            return response.UserId;
         }
 
         public string GetVersion(Guid instanceId)

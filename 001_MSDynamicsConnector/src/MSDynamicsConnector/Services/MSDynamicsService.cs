@@ -14,18 +14,17 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
 {
     public class MSDynamicsService : IMSDynamicsService
     {
-        private readonly IMSDynamicsRepository _mSDynamicsRepository;
-        public MSDynamicsService(IMSDynamicsRepository mSDynamicsRepository)
+        private readonly IMSDynamicsRepository _msDynamicsRepository;
+        public MSDynamicsService(IMSDynamicsRepository msDynamicsRepository)
         {
-            _mSDynamicsRepository = mSDynamicsRepository;
+            _msDynamicsRepository = msDynamicsRepository;
         }
 
         public Entity GetEntity(Guid instanceId, string entitytype, Guid id)
         {
             try
             {
-                var retVal = _mSDynamicsRepository.GetEntity(instanceId, entitytype, id);
-                return retVal;
+                return _msDynamicsRepository.GetEntity(instanceId, entitytype, id);
             }
             catch (Exception ex) when (ex.Message.Contains("Does Not Exist"))
             {
@@ -47,7 +46,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
                 LogicalName = entityName
             };
 
-            var entityResponse = _mSDynamicsRepository.Execute(instanceId, entityRequest);
+            var entityResponse = _msDynamicsRepository.Execute(instanceId, entityRequest);
 
             var entityMeta = entityResponse.EntityMetadata;
 
@@ -64,12 +63,12 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
 
         public void Authenticate(Guid instanceId)
         {
-            _mSDynamicsRepository.Authenticate(instanceId);
+            _msDynamicsRepository.Authenticate(instanceId);
         }
 
         public void Authenticate(ConnectorCredentials connectorCredentials)
         {
-            _mSDynamicsRepository.Authenticate(connectorCredentials);
+            _msDynamicsRepository.Authenticate(connectorCredentials);
         }
 
         public string SaveEntity(Guid instanceId, string entityname, Dictionary<string, string> fields)
@@ -91,17 +90,17 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
                 }
             }
 
-            var shouldUpdate = _mSDynamicsRepository.ShouldUpdateEntity(instanceId);
+            var shouldUpdate = _msDynamicsRepository.ShouldUpdateEntity(instanceId);
             if (shouldUpdate && entity.Id != Guid.Empty)
             {
-                retVal = _mSDynamicsRepository.UpdateEntity(instanceId, entity);
+                retVal = _msDynamicsRepository.UpdateEntity(instanceId, entity);
             }
             else
             {
                 if (!shouldUpdate)
                     entity.Id = Guid.NewGuid();
                 
-                retVal = _mSDynamicsRepository.CreateEntity(instanceId, entity);
+                retVal = _msDynamicsRepository.CreateEntity(instanceId, entity);
             }
 
             return retVal.ToString();
@@ -123,12 +122,12 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
 
         public bool IsAuthenticated(Guid instanceId)
         {
-            return _mSDynamicsRepository.IsAuthenticated(instanceId);
+            return _msDynamicsRepository.IsAuthenticated(instanceId);
         }
 
         public bool IsAuthenticated(ConnectorCredentials connectorCredentials)
         {
-            return _mSDynamicsRepository.IsAuthenticated(connectorCredentials);
+            return _msDynamicsRepository.IsAuthenticated(connectorCredentials);
         }
 
         private T GetObject<T>(IEnumerable<KeyValuePair<string, string>> dict)
@@ -147,8 +146,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
                         var t = IsNullableType(prop.PropertyType) ? Nullable.GetUnderlyingType(prop.PropertyType) : prop.PropertyType;
                         if (t == typeof(Money))
 						{
-                            Decimal temp;
-							value = Convert.ChangeType(new Money { Value = Decimal.TryParse(kv.Value,out temp) ? temp : Decimal.Zero}, t);
+							value = new Money { Value = Decimal.TryParse(kv.Value, out Decimal amount) ? amount : Decimal.Zero };
 						}
                         else if (t == typeof(Guid))
 						{

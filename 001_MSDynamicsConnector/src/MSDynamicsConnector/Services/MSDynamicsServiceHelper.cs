@@ -35,7 +35,6 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
         /// <returns>true/false if proxy is obtained for MS Dynamics CRM</returns>
         public bool SetCrmServiceClient(string userName, string password, string crmAddress, string appId)
         {
-            bool toReturn = true;
             try
             {
                 string crmConnString = "AuthType=OAuth;Url=" + crmAddress + ";Username=" + userName
@@ -49,7 +48,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
                 throw new ConfigurationInvalidException("Error setting organization proxy", ex);
             }
 
-            return toReturn;
+            return true;
         }
 
         /// <summary>
@@ -60,7 +59,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
         /// <returns>Returns the Entity</returns>
         public Entity GetEntity(string entitytype, Guid id)
         {
-            return (Entity)crmServiceClient.Retrieve(entitytype, id, new ColumnSet(true));
+            return crmServiceClient.Retrieve(entitytype, id, new ColumnSet(true));
         }
 
         /// <summary>
@@ -92,7 +91,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
         /// <returns>Dictionary of the schema names of the updatable CRM attributes.</returns>
         public Dictionary<string, string> GetFields(string entityName)
         {
-            Dictionary<string, string> fieldss = new Dictionary<string, string>();
+            Dictionary<string, string> fields = new Dictionary<string, string>();
 
             RetrieveEntityRequest retrieveEntityRequest = new RetrieveEntityRequest
             {
@@ -100,8 +99,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
                 EntityFilters = EntityFilters.Attributes
             };
 
-            RetrieveEntityResponse retrieveEntityResponse =
-                (RetrieveEntityResponse)Execute(retrieveEntityRequest);
+            RetrieveEntityResponse retrieveEntityResponse = Execute(retrieveEntityRequest);
 
             EntityMetadata metadata = retrieveEntityResponse.EntityMetadata;
 
@@ -112,10 +110,10 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
 
             foreach (var field in sortedFields)
             {
-                fieldss.Add(field.SchemaName, field.SchemaName);
+                fields.Add(field.SchemaName, field.SchemaName);
             }
 
-            return fieldss;
+            return fields;
         }
 
         /// <summary>
