@@ -13,7 +13,7 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Tests
     {
         private readonly string _crmAddress = $"http://crm{Guid.NewGuid():N}.contoso.local";
 
-        [Fact] // S1
+        [Fact]
         public void IsLoggedOn_IsFalseWhenTheSignInFails()
         {
             var service = new MSDynamicsService("crmadmin", "", _crmAddress, "CONTOSO", "Sales");
@@ -22,7 +22,7 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Tests
             Assert.True(service.Authenticate("crmadmin", "secret", _crmAddress, "CONTOSO", "Sales"));
         }
 
-        [Fact] // S3
+        [Fact]
         public void SaveEntity_ConvertsEachAttributeType()
         {
             var service = new MSDynamicsService("crmadmin", "secret", _crmAddress, "CONTOSO", "Sales");

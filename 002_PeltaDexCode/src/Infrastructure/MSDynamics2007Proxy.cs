@@ -9,7 +9,7 @@ namespace EPiServer.CRMConnector.Infrastructure
 
     using log4net;
 
-    using MSDynamic = MSCRMConnector.draviVan;
+    using MSDynamic = MSCRMConnector.ek_CrmService;
 
     using MSDynamicsMetadata = MSCRMConnector.ek_MetadataService;
     using System.Diagnostics.CodeAnalysis;
@@ -224,7 +224,6 @@ namespace EPiServer.CRMConnector.Infrastructure
                 var response = this.dynamicsService.Execute(request) as MSDynamic.WhoAmIResponse;
                 if (response.UserId != System.Guid.Empty)
                 {
-                    var userId = response.UserId;
                     return true;
                 }
                 
@@ -242,7 +241,7 @@ namespace EPiServer.CRMConnector.Infrastructure
         /// </summary>
         public void Logout()
         {
-            var data = this.IsLoggedOn();
+            this.IsLoggedOn();
         }
 
         /// <summary>
@@ -281,10 +280,8 @@ namespace EPiServer.CRMConnector.Infrastructure
             var req = new MSDynamic.RetrieveMultipleRequest();
             req.Query = qry;
             req.ReturnDynamicEntities = true;
-            MSDynamic.RetrieveMultipleResponse rtnVal = null;
 
-            rtnVal = this.dynamicsService.Execute(req) as MSDynamic.RetrieveMultipleResponse;
-            return rtnVal;
+            return this.dynamicsService.Execute(req) as MSDynamic.RetrieveMultipleResponse;
         }
 
         public MSDynamicsMetadata.RetrieveAllEntitiesResponse Find()
@@ -407,10 +404,10 @@ namespace EPiServer.CRMConnector.Infrastructure
                 var target = this.Create<MSDynamic.DynamicEntity>(instance);
                 var dynamicTarget = new MSDynamic.TargetCreateDynamic() { Entity = target };
                 var req = new MSDynamic.CreateRequest { Target = dynamicTarget };
-                MSCRMConnector.draviVan.CreateResponse response = null;
+                MSCRMConnector.ek_CrmService.CreateResponse response = null;
                 try
                 {
-                    response = this.dynamicsService.Execute(req) as MSCRMConnector.draviVan.CreateResponse;
+                    response = this.dynamicsService.Execute(req) as MSCRMConnector.ek_CrmService.CreateResponse;
                 }
                 catch (System.Web.Services.Protocols.SoapException soap)
                 {
@@ -438,9 +435,8 @@ namespace EPiServer.CRMConnector.Infrastructure
                     }
                     else
                     {
-                        Guid gd = response.id;
                         msg.Record = string.Format("Created entity type: {0}, with an id of {1}",
-                            target.Name, gd.ToString());
+                            target.Name, response.id.ToString());
                     }
                     rtnVal.Add(msg);
                 }
@@ -480,7 +476,7 @@ namespace EPiServer.CRMConnector.Infrastructure
                 var request = new MSCRMConnector.ek_MetadataService.RetrieveEntityRequest
                 {
                     EntityItems = MSCRMConnector.ek_MetadataService.EntityItems.All,
-                    LogicalName = name.ToString(),
+                    LogicalName = name,
                     RetrieveAsIfPublished = true
                 };
 
@@ -493,14 +489,14 @@ namespace EPiServer.CRMConnector.Infrastructure
             return rtnVal;
         }
 
-        private System.Collections.Generic.IEnumerable<MSCRMConnector.draviVan.Property> CreateProperties(System.Collections.Generic.Dictionary<string, string> instance, MSCRMConnector.ek_MetadataService.RetrieveEntityResponse response)
+        private System.Collections.Generic.IEnumerable<MSCRMConnector.ek_CrmService.Property> CreateProperties(System.Collections.Generic.Dictionary<string, string> instance, MSCRMConnector.ek_MetadataService.RetrieveEntityResponse response)
         {
-            System.Collections.Generic.List<MSCRMConnector.draviVan.Property> rtnList = new System.Collections.Generic.List<MSCRMConnector.draviVan.Property>();
+            System.Collections.Generic.List<MSCRMConnector.ek_CrmService.Property> rtnList = new System.Collections.Generic.List<MSCRMConnector.ek_CrmService.Property>();
 
             var instanceValues = instance.Where(f => f.Value != null);
             foreach (var field in instanceValues)
             {
-                MSCRMConnector.draviVan.Property output = null;
+                MSCRMConnector.ek_CrmService.Property output = null;
                 var attributeMetadata = response.EntityMetadata.Attributes.FirstOrDefault(a => a.LogicalName == field.Key);
                 if (attributeMetadata != null)
                 {
@@ -512,9 +508,9 @@ namespace EPiServer.CRMConnector.Infrastructure
                             int intval = 0;
                             if (int.TryParse(field.Value.ToString(), out intval))
                             {
-                                output = new MSCRMConnector.draviVan.CrmNumberProperty
+                                output = new MSCRMConnector.ek_CrmService.CrmNumberProperty
                                 {
-                                    Value = new MSCRMConnector.draviVan.CrmNumber
+                                    Value = new MSCRMConnector.ek_CrmService.CrmNumber
                                     {
                                         Value = intval
                                     }
@@ -522,7 +518,7 @@ namespace EPiServer.CRMConnector.Infrastructure
                             }
                             break;
                         case MSCRMConnector.ek_MetadataService.AttributeType.String:
-                            var stringProperty = new MSCRMConnector.draviVan.StringProperty
+                            var stringProperty = new MSCRMConnector.ek_CrmService.StringProperty
                             {
                                 Value = field.Value.ToString()
                             };
@@ -531,9 +527,9 @@ namespace EPiServer.CRMConnector.Infrastructure
                         case MSCRMConnector.ek_MetadataService.AttributeType.Picklist:
                             if (int.TryParse(field.Value.ToString(), out intval))
                             {
-                                output = new MSCRMConnector.draviVan.PicklistProperty
+                                output = new MSCRMConnector.ek_CrmService.PicklistProperty
                                 {
-                                    Value = new MSCRMConnector.draviVan.Picklist
+                                    Value = new MSCRMConnector.ek_CrmService.Picklist
                                     {
                                         Value = intval
                                     }
@@ -543,9 +539,9 @@ namespace EPiServer.CRMConnector.Infrastructure
                         case MSCRMConnector.ek_MetadataService.AttributeType.Status:
                             if (int.TryParse(field.Value.ToString(), out intval))
                             {
-                                output = new MSCRMConnector.draviVan.StatusProperty
+                                output = new MSCRMConnector.ek_CrmService.StatusProperty
                                 {
-                                    Value = new MSCRMConnector.draviVan.Status
+                                    Value = new MSCRMConnector.ek_CrmService.Status
                                     {
                                         Value = intval
                                     }
@@ -556,9 +552,9 @@ namespace EPiServer.CRMConnector.Infrastructure
                             DateTime dtval;
                             if (DateTime.TryParse(field.Value.ToString(), out dtval))
                             {
-                                output = new MSCRMConnector.draviVan.CrmDateTimeProperty
+                                output = new MSCRMConnector.ek_CrmService.CrmDateTimeProperty
                                 {
-                                    Value = new MSCRMConnector.draviVan.CrmDateTime
+                                    Value = new MSCRMConnector.ek_CrmService.CrmDateTime
                                     {
                                         Value = dtval.ToString("s", System.Globalization.CultureInfo.InvariantCulture),
                                     }
@@ -569,14 +565,14 @@ namespace EPiServer.CRMConnector.Infrastructure
                             System.Guid gdval;
                             if (System.Guid.TryParse(field.Value.ToString(), out gdval))
                             {
-                                output = new MSCRMConnector.draviVan.UniqueIdentifierProperty
+                                output = new MSCRMConnector.ek_CrmService.UniqueIdentifierProperty
                                 {
-                                    Value = new MSCRMConnector.draviVan.UniqueIdentifier { Value = gdval }
+                                    Value = new MSCRMConnector.ek_CrmService.UniqueIdentifier { Value = gdval }
                                 };
                             }
                             break;
                         case MSCRMConnector.ek_MetadataService.AttributeType.State:
-                            var stateProperty = new MSCRMConnector.draviVan.StateProperty
+                            var stateProperty = new MSCRMConnector.ek_CrmService.StateProperty
                             {
                                 Value = field.Value.ToString()
                             };
@@ -586,9 +582,9 @@ namespace EPiServer.CRMConnector.Infrastructure
                             bool boolval;
                             if (bool.TryParse(field.Value.ToString(), out boolval))
                             {
-                                output = new MSCRMConnector.draviVan.CrmBooleanProperty
+                                output = new MSCRMConnector.ek_CrmService.CrmBooleanProperty
                                 {
-                                    Value = new MSCRMConnector.draviVan.CrmBoolean
+                                    Value = new MSCRMConnector.ek_CrmService.CrmBoolean
                                     {
                                         Value = boolval
                                     }
@@ -598,9 +594,9 @@ namespace EPiServer.CRMConnector.Infrastructure
                         case MSCRMConnector.ek_MetadataService.AttributeType.Lookup:
                             if (System.Guid.TryParse(field.Value.ToString(), out gdval))
                             {
-                                output = new MSCRMConnector.draviVan.LookupProperty
+                                output = new MSCRMConnector.ek_CrmService.LookupProperty
                                 {
-                                    Value = new MSCRMConnector.draviVan.Lookup(){Value = gdval}
+                                    Value = new MSCRMConnector.ek_CrmService.Lookup(){Value = gdval}
                                 };
                             }
                             break;

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using EPiServer.MarketingAutomation.MSDynamicsService.Contracts.DataClasses;
-using MSCRMConnector.draviVan;
-using MSCRMConnector.nordaVex;
+using MSCRMConnector.ek_CrmService;
+using MSCRMConnector.ek_MetadataService;
 
 namespace EPiServer.MarketingAutomation.MSDynamicsService.Contracts.Interfaces
 {

@@ -1,4 +1,4 @@
-namespace MSCRMConnector.draviVan {
+namespace MSCRMConnector.ek_CrmService {
     using System.Xml.Serialization;
     using System;
     using System.Web.Services.Protocols;
