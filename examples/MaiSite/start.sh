@@ -14,7 +14,7 @@ fi
 module=../../003_MarketingAutomationIntegrationMS
 dotnet build $module/EPiServer.MarketingAutomationIntegration.MSDynamics.csproj -o bin
 mkdir -p Views/Admin
-cp $module/src/MarketingAutomationIntegration/EPiServer.MarketingAutomationIntegration.MSDynamics/Views/Admin/Settings.ascx Views/Admin/
+cp $module/src/EPiServer.MarketingAutomationIntegration.MSDynamics/Views/Admin/Settings.ascx Views/Admin/
 run=$(mktemp -d)
 sed "s#@PORT@#$port#; s#@FCGI@#$fcgi#; s#@ROOT@#$site#; s#@RUN@#$run#g" nginx.conf.template > $run/nginx.conf
 fastcgi-mono-server4 /applications=/:$site /socket=tcp:127.0.0.1:$fcgi &
