@@ -6,6 +6,7 @@ using System.Xml;
 using EPiServer.MarketingAutomationIntegration.Core;
 using EPiServer.MarketingAutomationIntegration.Core.Enums;
 using EPiServer.MarketingAutomationIntegration.Helpers;
+using EPiServer.MarketingAutomationIntegration.MSDynamics.Contracts;
 using EPiServer.MarketingAutomationIntegration.MSDynamics.Contracts.DataClasses;
 using EPiServer.MarketingAutomationIntegration.MSDynamics.Contracts.Interfaces;
 using EPiServer.MarketingAutomationIntegration.MSDynamics.Framework;
@@ -31,7 +32,7 @@ namespace EPiServer.MarketingAutomationIntegration
 		private const string ProviderName = "MSDynamics";
 
 		private ILog _log;
-		private IMSDynamicsManager _MSDynamics;
+		private IMSDynamicsManager _msDynamicsManager;
 		private IProviderRepository _providerRepository;
 
 		/// <summary>
@@ -41,11 +42,11 @@ namespace EPiServer.MarketingAutomationIntegration
 		{
 		}
 
-		internal MSDynamicsProvider(ILog logMock, IProviderRepository providerRepositoryMock, IMSDynamicsManager MSDynamicsManagerMock)
+		internal MSDynamicsProvider(ILog logMock, IProviderRepository providerRepositoryMock, IMSDynamicsManager msDynamicsManagerMock)
 		{
 			_log = logMock;
 			_providerRepository = providerRepositoryMock;
-			_MSDynamics = MSDynamicsManagerMock;
+			_msDynamicsManager = msDynamicsManagerMock;
 		}
 
 		private ILog Log
@@ -55,7 +56,7 @@ namespace EPiServer.MarketingAutomationIntegration
 
 		private IMSDynamicsManager MSDynamicsManager
 		{
-			get { return _MSDynamics ?? (_MSDynamics = new MSDynamicsManager()); }
+			get { return _msDynamicsManager ?? (_msDynamicsManager = new MSDynamicsManager()); }
 		}
 
 		private IProviderRepository ProviderRepository
@@ -76,7 +77,7 @@ namespace EPiServer.MarketingAutomationIntegration
 				return msd.CrmAddress;
 			}
 
-			Uri uri = new Uri(HttpContext.Current.Request.Url.ToString());
+			Uri uri = HttpContext.Current.Request.Url;
 			string baseUri = string.Empty;
 			if (uri.Port != 80)
 			{
@@ -169,13 +170,13 @@ namespace EPiServer.MarketingAutomationIntegration
 
 			if (!Equals(emailForm, default(KeyValuePair<string, string>)))
 			{
-				if (string.IsNullOrEmpty(emailForm.Value.ToString()))
+				if (string.IsNullOrEmpty(emailForm.Value))
 				{
 					attributes.Remove(emailForm.Key);
 				}
 				else
 				{
-					if (!StringHelper.IsValidEmail(emailForm.Value.ToString()))
+					if (!StringHelper.IsValidEmail(emailForm.Value))
 					{
 						throw new ArgumentException("Could not submit form, email of profile is invalid.", "email");
 					}
@@ -252,7 +253,7 @@ namespace EPiServer.MarketingAutomationIntegration
 				var id = MSDynamicsManager.SaveObject(listId, profileAttributes);
 
 				if (id != Guid.Empty)
-					ProviderRepository.UpsertTrackingCookie(string.Format("_msdmai_trk_{0}", listId), id);
+					ProviderRepository.UpsertTrackingCookie(string.Format(MSConstants.CookieName, listId), id);
 			}
 		}
 
@@ -288,7 +289,7 @@ namespace EPiServer.MarketingAutomationIntegration
 
 		public override void UpsertTrackingCookie(string cookieValue, string objectType = "")
 		{
-			ProviderRepository.UpsertTrackingCookie(string.Format("_msdmai_trk_{0}", objectType), cookieValue);
+			ProviderRepository.UpsertTrackingCookie(string.Format(MSConstants.CookieName, objectType), cookieValue);
 		}
 
 		private int GetObjectType(XFormData formsubmittedData)
@@ -318,7 +319,7 @@ namespace EPiServer.MarketingAutomationIntegration
 										Enum.Parse(typeof(EntityObjectType), folderName.Trim().ToLower(), true);
 
 								// Set the object type
-								objectType = entityObjectType.GetHashCode();
+								objectType = (int)entityObjectType;
 							}
 							catch (Exception)
 							{

@@ -5,6 +5,7 @@ using EPiServer.MarketingAutomation.MSDynamicsService.Infrastructure;
 using EPiServer.MarketingAutomationIntegration.Core;
 using EPiServer.MarketingAutomationIntegration.Domain;
 using EPiServer.MarketingAutomationIntegration.Helpers;
+using EPiServer.MarketingAutomationIntegration.MSDynamics.Contracts;
 using EPiServer.MarketingAutomationIntegration.MSDynamics.Contracts.DataClasses;
 using EPiServer.MarketingAutomationIntegration.MSDynamics.Contracts.Interfaces;
 using EPiServer.ServiceLocation;
@@ -16,7 +17,7 @@ using Microsoft.Xrm.Sdk.Metadata;
 
 namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Framework
 {
-    public class MSDynamicsManager : EPiServer.MarketingAutomationIntegration.MSDynamics.Contracts.Interfaces.IMSDynamicsManager 
+    public class MSDynamicsManager : IMSDynamicsManager
     {
         private double _cacheDuration = 10;//in minutes
         //after variable name there is cachekey guid returned from the API for the mapped list id.
@@ -41,14 +42,14 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Framework
             }
         }
 
-        private IMSDynamicsService _MSDynamicsService;
+        private IMSDynamicsService _msDynamicsService;
         private IMSDynamicsService MSDynamicsService
         {
             get
             {
                 ValidateService();
 
-                return _MSDynamicsService ?? (_MSDynamicsService = new MSDynamicsService());
+                return _msDynamicsService ?? (_msDynamicsService = new MSDynamicsService());
             }
         }
 
@@ -61,7 +62,7 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Framework
             {
                 try
                 {
-                    this._MSDynamicsService = new MSDynamicsService(credentials.UserName, credentials.Password, credentials.CrmAddress, credentials.Domain, credentials.Organization);
+                    this._msDynamicsService = new MSDynamicsService(credentials.UserName, credentials.Password, credentials.CrmAddress, credentials.Domain, credentials.Organization);
                     this._cache = ServiceLocator.Current.GetInstance<ICacheHelper>();
                 }
                 catch (Exception ex)
@@ -71,12 +72,12 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Framework
             }
         }
 
-        internal MSDynamicsManager(ILog logMock, IProviderRepository providerRepositoryMock, IMSDynamicsService MSDynamicsServiceMock,
+        internal MSDynamicsManager(ILog logMock, IProviderRepository providerRepositoryMock, IMSDynamicsService msDynamicsServiceMock,
             ICacheHelper cacheMock)
         {
             this._log = logMock;
             this._providerRepository = providerRepositoryMock;
-            this._MSDynamicsService = MSDynamicsServiceMock;
+            this._msDynamicsService = msDynamicsServiceMock;
             this._cache = cacheMock;
         }
 
@@ -181,7 +182,6 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Framework
                                     //microsoft.xrm.sdk.entityreference
                                     if(attribute.Value.GetType().FullName.ToLower().StartsWith("microsoft.xrm"))
                                     { 
-                                        var oAttribute = retrievedEntity.Attributes[attribute.Key];
                                         var attRequest = new Microsoft.Xrm.Sdk.Messages.RetrieveAttributeRequest();
                                         attRequest.EntityLogicalName = retrievedEntity.LogicalName;
                                         attRequest.LogicalName = attribute.Key;
@@ -189,7 +189,7 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Framework
 
                                         var attResponse = MSDynamicsService.Execute(attRequest);
 
-                                        var value = GetMetadataValue(oAttribute, attResponse);
+                                        var value = GetMetadataValue(attribute.Value, attResponse);
 
                                         cachedEntity.Add(new KeyValuePair<string, string>(attribute.Key, value));
                                     }
@@ -233,24 +233,24 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Framework
                 return new List<MSDynamicsDataList>
                 {
                     new MSDynamicsDataList{Id = 0,                    
-                        Name = "lead",
-                        ParentName = "lead",
+                        Name = MSConstants.DatabaseLead,
+                        ParentName = MSConstants.DatabaseLead,
                         FeatureSupport = new FeatureSupport
                         {
                             IsSupportedInVisitorGroups = true,
                             IsSupportedInDynamicContent = true
                         }} ,
                         new MSDynamicsDataList{Id = 1,                    
-                        Name = "account",
-                        ParentName = "account",
+                        Name = MSConstants.DatabaseAccount,
+                        ParentName = MSConstants.DatabaseAccount,
                         FeatureSupport = new FeatureSupport
                         {
                             IsSupportedInVisitorGroups = true,
                             IsSupportedInDynamicContent = true
                         }},
                          new MSDynamicsDataList{Id = 2,                    
-                        Name = "contact",
-                        ParentName = "contact",
+                        Name = MSConstants.DatabaseContact,
+                        ParentName = MSConstants.DatabaseContact,
                         FeatureSupport = new FeatureSupport
                         {
                             IsSupportedInVisitorGroups = true,
@@ -276,14 +276,12 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Framework
             {
                 Log.Info(" GetContactLists started.");
 
-                var result = new List<IDataList>
+                return new List<IDataList>
                 {
-                    new MSDynamicsDataList{Id = 0, Name = "lead"} ,
-                    new MSDynamicsDataList{Id = 1, Name = "account"} ,
-                    new MSDynamicsDataList{Id = 2, Name = "contact"}
+                    new MSDynamicsDataList{Id = 0, Name = MSConstants.DatabaseLead} ,
+                    new MSDynamicsDataList{Id = 1, Name = MSConstants.DatabaseAccount} ,
+                    new MSDynamicsDataList{Id = 2, Name = MSConstants.DatabaseContact}
                 };
-
-                return result;
             }
             catch (Exception ex)
             {
@@ -391,13 +389,13 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Framework
 
         private void ValidateService(MSDynamicsSettings credentials = null)
         {
-            if (_MSDynamicsService == null || (_MSDynamicsService != null && string.IsNullOrEmpty(_MSDynamicsService.UserName)))
+            if (_msDynamicsService == null || (_msDynamicsService != null && string.IsNullOrEmpty(_msDynamicsService.UserName)))
             {
                 var newSettings = credentials == null ? this.GetMSDynamicsSettings() : credentials;
 
                 if (newSettings != null && !string.IsNullOrEmpty(newSettings.UserName))
                 {
-                    this._MSDynamicsService = new MSDynamicsService(newSettings.UserName, newSettings.Password, newSettings.CrmAddress, newSettings.Domain, newSettings.Organization);
+                    this._msDynamicsService = new MSDynamicsService(newSettings.UserName, newSettings.Password, newSettings.CrmAddress, newSettings.Domain, newSettings.Organization);
                 }
             }
         }
@@ -422,13 +420,13 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Framework
                 }
                 else if (stype.Contains("StatusAttributeMetadata"))
                 {
-                    var retrievedPicklistAttributeMetadata = (StatusAttributeMetadata)attMetadata.AttributeMetadata;
-                    optionList = retrievedPicklistAttributeMetadata.OptionSet.Options.ToArray();//account status
+                    var retrievedStatusAttributeMetadata = (StatusAttributeMetadata)attMetadata.AttributeMetadata;
+                    optionList = retrievedStatusAttributeMetadata.OptionSet.Options.ToArray();//account status
                 }
                 else if (stype.Contains("StateAttributeMetadata"))
                 {
-                    var retrievedPicklistAttributeMetadata = (StateAttributeMetadata)attMetadata.AttributeMetadata;
-                    optionList = retrievedPicklistAttributeMetadata.OptionSet.Options.ToArray();//account state
+                    var retrievedStateAttributeMetadata = (StateAttributeMetadata)attMetadata.AttributeMetadata;
+                    optionList = retrievedStateAttributeMetadata.OptionSet.Options.ToArray();//account state
                 }
                 else
                 {
@@ -436,11 +434,11 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Framework
                 }
 
                 //cast the original value as Microsoft.Xrm.Sdk.OptionSetValue to compare
-                int picklistSelectedValue = int.Parse((oAttribute as Microsoft.Xrm.Sdk.OptionSetValue).Value.ToString());
+                int picklistSelectedValue = (oAttribute as Microsoft.Xrm.Sdk.OptionSetValue).Value;
 
                 for (int i = 0; i < optionList.Length; i++)
                 {
-                    var optionMetadata = (OptionMetadata)optionList.GetValue(i);
+                    var optionMetadata = optionList[i];
                     if (optionMetadata.Value == picklistSelectedValue)
                     {
                         value = optionMetadata.Label.UserLocalizedLabel.Label;

@@ -2,6 +2,7 @@ using System.Linq;
 using EPiServer.Data;
 using EPiServer.Data.Dynamic;
 using EPiServer.MarketingAutomationIntegration.Core;
+using EPiServer.MarketingAutomationIntegration.MSDynamics.Contracts;
 using EPiServer.MarketingAutomationIntegration.MSDynamics.Contracts.DataClasses;
 using EPiServer.MarketingAutomationIntegration.MSDynamics.Contracts.Interfaces;
 using EPiServer.ServiceLocation;
@@ -14,7 +15,7 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Framework
 	{
 		public string GetTrackingCookie(int listId)
 		{
-			return Utilities.GetTrackingCookie(string.Format("_msdmai_trk_{0}", listId));
+			return Utilities.GetTrackingCookie(string.Format(MSConstants.CookieName, listId));
 		}
 
 		/// <summary>
@@ -33,14 +34,12 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Framework
 		/// <returns></returns>
 		public IProviderSettings GetProviderSettings()
 		{
-			var settings = DynamicDataStoreFactory.Instance.GetStore(typeof(MSDynamicsSettings)).LoadAll<MSDynamicsSettings>().OrderBy(x => x.LastUpdated).FirstOrDefault(x =>( x.UserName != null));
-
-			return settings;
+			return DynamicDataStoreFactory.Instance.GetStore(typeof(MSDynamicsSettings)).LoadAll<MSDynamicsSettings>().OrderBy(x => x.LastUpdated).FirstOrDefault(x =>( x.UserName != null));
 		}
 
-		public void DeleteProviderSettings(Identity Id)
+		public void DeleteProviderSettings(Identity id)
 		{
-			DynamicDataStoreFactory.Instance.GetStore(typeof(MSDynamicsSettings)).Delete(Id);
+			DynamicDataStoreFactory.Instance.GetStore(typeof(MSDynamicsSettings)).Delete(id);
 		}
 	}
 }

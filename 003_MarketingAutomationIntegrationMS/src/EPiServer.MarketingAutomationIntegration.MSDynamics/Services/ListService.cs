@@ -41,10 +41,10 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Services
 		{
 		}
 
-		internal ListService(ILog log, IMSDynamicsManager MSDynamicsManager, IWorkingContext workingContext)
+		internal ListService(ILog log, IMSDynamicsManager msDynamicsManager, IWorkingContext workingContext)
 		{
 			_log = log;
-			_msdManager = MSDynamicsManager;
+			_msdManager = msDynamicsManager;
 			_workingContext = workingContext;
 		}
 	    /// <summary>

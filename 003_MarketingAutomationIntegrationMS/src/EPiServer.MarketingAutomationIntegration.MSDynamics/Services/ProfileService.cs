@@ -18,7 +18,7 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Services
 	{
 	    private ILog _log;
 	    private IProviderRepository _providerRepository;
-	    private IMSDynamicsManager _MSDynamics;
+	    private IMSDynamicsManager _msDynamicsManager;
 	 
 		#region IProfileService Members
 
@@ -29,11 +29,11 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Services
 		{
 		}
 
-		internal ProfileService(ILog logMock, IProviderRepository providerRepositoryMock, IMSDynamicsManager MSDynamicsManagerMock)
+		internal ProfileService(ILog logMock, IProviderRepository providerRepositoryMock, IMSDynamicsManager msDynamicsManagerMock)
 		{
 			_log = logMock;			
 			_providerRepository = providerRepositoryMock;
-			_MSDynamics = MSDynamicsManagerMock;
+			_msDynamicsManager = msDynamicsManagerMock;
 		}
 
 		private ILog Log
@@ -48,7 +48,7 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Services
 
 		private IMSDynamicsManager MSDynamicsManager
 		{
-			get { return _MSDynamics ?? (_MSDynamics = new MSDynamicsManager()); }
+			get { return _msDynamicsManager ?? (_msDynamicsManager = new MSDynamicsManager()); }
 		}
 
 		/// <summary>
@@ -89,11 +89,7 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Services
 					{ long.TryParse(field.Value, out profileId); }
 				}
 
-				var p = new Profile() { Id = profileId, Email = email, Columns = retVal };
-
-				
-
-				return p;
+				return new Profile() { Id = profileId, Email = email, Columns = retVal };
 			}
 			return null;
 		}
