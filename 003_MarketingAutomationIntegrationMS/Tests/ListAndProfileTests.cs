@@ -15,7 +15,7 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Tests
 
         private IListService Lists => ServiceLocator.Current.GetInstance<IProviderServices>().ListService;
 
-        [Fact] // M6
+        [Fact]
         public void ListService_GivesContactListsOnlyWhenReady_AndDatabaseLists()
         {
             Assert.Empty(Lists.GetContactLists());
@@ -26,7 +26,7 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Tests
             Assert.Equal(new[] { 0, 1, 2 }, Lists.GetContactLists().Select(l => l.Id));
         }
 
-        [Fact] // M7
+        [Fact]
         public void ListService_GivesColumnsAndColumnRecordsFromTheEntityDefinition()
         {
             _mai.WithSettings();
@@ -40,7 +40,7 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Tests
             Assert.Equal(columns, records.Select(r => r.Key));
         }
 
-        [Fact] // M8
+        [Fact]
         public void GetCurrentProfile_GivesTheTrackedRecordsFields_ThenFromTheCache()
         {
             _mai.WithSettings();
@@ -69,7 +69,7 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Tests
             Assert.Equal("Hopper", ServiceLocator.Current.GetInstance<IProviderServices>().ProfileService.GetCurrentProfile(0).Columns["lastname"]);
         }
 
-        [Fact] // M8: no tracking cookie, no profile
+        [Fact] // no tracking cookie, no profile
         public void GetCurrentProfile_WithoutTrackingCookieGivesNone()
         {
             _mai.WithSettings();

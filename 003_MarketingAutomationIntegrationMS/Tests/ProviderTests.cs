@@ -20,7 +20,7 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Tests
     {
         private readonly Mai _mai = new Mai();
 
-        [Fact] // M1
+        [Fact]
         public void Init_RegistersTheProvidersServices_AndIsReadyOnceSet()
         {
             var services = ServiceLocator.Current.GetInstance<IProviderServices>();
@@ -35,7 +35,7 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Tests
             Assert.True(_mai.Provider.IsReady());
         }
 
-        [Fact] // M3
+        [Fact]
         public void SaveSettings_ProtectsAndStores_SettingsUnprotects()
         {
             _mai.WithSettings();
@@ -52,7 +52,7 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Tests
             Assert.Equal("Sales", settings.Organization);
         }
 
-        [Theory] // M3: ValidateCredentials refuses a missing field and an address that is not http
+        [Theory] // ValidateCredentials refuses a missing field and an address that is not http
         [InlineData(null, "", " Domain is required. ")]
         [InlineData("crm.contoso.local", "CONTOSO", " CrmAddress is not a valid URL.")]
         public void SaveSettings_RefusesInvalidSettings(string crmAddress, string domain, string message)
@@ -72,7 +72,7 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Tests
             return new XFormData { FormId = form.Id, Data = xml };
         }
 
-        [Fact] // M4
+        [Fact]
         public void ProcessXFormData_SendsTheFieldsAsTheFoldersObjectType_AndSetsTheTrackingCookie()
         {
             _mai.WithSettings();
@@ -86,7 +86,7 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Tests
             Assert.Equal("ada@example.com", contact["emailaddress1"]);
         }
 
-        [Fact] // M4: a form whose folder names no object type goes to lead
+        [Fact] // a form whose folder names no object type goes to lead
         public void ProcessXFormData_OfFormInOtherFolder_CreatesLead()
         {
             _mai.WithSettings();
@@ -97,7 +97,7 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Tests
             Assert.Equal("Hopper", _mai.Crm().Retrieve("lead", id, new ColumnSet(true))["lastname"]);
         }
 
-        [Fact] // M4: an invalid e-mail is refused
+        [Fact] // an invalid e-mail is refused
         public void ProcessXFormData_RefusesInvalidEmail()
         {
             _mai.WithSettings();
@@ -107,7 +107,7 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Tests
             Assert.DoesNotContain("_msdmai_trk_0", HttpContext.Current.Response.Cookies.AllKeys);
         }
 
-        [Fact] // M5
+        [Fact]
         public void SaveObject_CreatesTheObjectType_UpsertTrackingCookieSetsItsCookie()
         {
             _mai.WithSettings();
@@ -121,7 +121,7 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Tests
             Assert.Equal(id.ToString(), HttpContext.Current.Response.Cookies["_msdmai_trk_1"].Value);
         }
 
-        [Fact] // M9
+        [Fact]
         public void GetDashboardUrl_GivesTheCrmAddress_OrTheSettingsPage()
         {
             Mai.Request("http://localhost:8080/page");

@@ -11,7 +11,7 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Tests
 {
     public class SettingsMarkupTests
     {
-        [Fact] // M2: the markup holds exactly the controls its code-behind declares, and posts to uxSave_OnClick
+        [Fact] // the markup holds exactly the controls its code-behind declares, and posts to uxSave_OnClick
         public void SettingsAscx_DeclaresTheDesignersControls()
         {
             var markup = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Settings.ascx"));
