@@ -470,23 +470,14 @@ namespace EPiServer.CRMConnector.Infrastructure
 
         private MSCRMConnector.ek_MetadataService.RetrieveEntityResponse RequestEntity(string name)
         {
-            MSCRMConnector.ek_MetadataService.RetrieveEntityResponse rtnVal = null;
-            try
+            var request = new MSCRMConnector.ek_MetadataService.RetrieveEntityRequest
             {
-                var request = new MSCRMConnector.ek_MetadataService.RetrieveEntityRequest
-                {
-                    EntityItems = MSCRMConnector.ek_MetadataService.EntityItems.All,
-                    LogicalName = name,
-                    RetrieveAsIfPublished = true
-                };
+                EntityItems = MSCRMConnector.ek_MetadataService.EntityItems.All,
+                LogicalName = name,
+                RetrieveAsIfPublished = true
+            };
 
-                rtnVal = this.metadataService.Execute(request) as MSCRMConnector.ek_MetadataService.RetrieveEntityResponse;
-            }
-            catch (System.Exception)
-            {
-                throw;
-            }
-            return rtnVal;
+            return this.metadataService.Execute(request) as MSCRMConnector.ek_MetadataService.RetrieveEntityResponse;
         }
 
         private System.Collections.Generic.IEnumerable<MSCRMConnector.ek_CrmService.Property> CreateProperties(System.Collections.Generic.Dictionary<string, string> instance, MSCRMConnector.ek_MetadataService.RetrieveEntityResponse response)
