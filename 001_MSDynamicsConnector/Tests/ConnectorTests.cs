@@ -47,6 +47,12 @@ namespace Episerver.Marketing.Connector.MSDynamics.Tests
                 "LastName", "LeadQualityCode", "NumberOfEmployees", "ParentAccountId", "Revenue", "Subject", "Telephone1" }, fields);
         }
 
+        [Fact]
+        public void GetDataSourceFields_OfUnknownDataSourceGivesEntityNotFound()
+        {
+            Assert.Throws<EntityNotFoundException>(() => _host.Connector().GetDataSourceFields(9));
+        }
+
         [Fact] // the originating lead and attributes not valid for update are left out
         public void GetDataSourceFields_LeavesOutOriginatingLeadAndReadOnlyAttributes()
         {
@@ -176,6 +182,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Tests
 
             var ex = Assert.Throws<ConfigurationInvalidException>(() => connector.GetDataSourceFields(0));
             Assert.StartsWith("Error authenticating with CRM", ex.Message);
+            Assert.False(_host.Services.GetRequiredService<IMSDynamicsService>().IsAuthenticated(connector.InstanceId));
         }
 
         [Fact]

@@ -54,7 +54,8 @@ IResult Call(Guid instanceId, Func<MSDynamicsConnector, object> call)
     }
 }
 
-Episerver.Marketing.Connector.Framework.Data.ConnectorDataSource Source(MSDynamicsConnector connector, long id) => connector.GetDataSources().First(d => d.Id == id);
+Episerver.Marketing.Connector.Framework.Data.ConnectorDataSource Source(MSDynamicsConnector connector, long id) => connector.GetDataSources().FirstOrDefault(d => d.Id == id)
+    ?? throw new EntityNotFoundException($"Data source {id} not found", null);
 
 Dictionary<string, string> Fields(HttpRequest request) => request.Form.ToDictionary(f => f.Key, f => f.Value.ToString());
 

@@ -3,6 +3,7 @@
 // organization, shared by every client of the same address (see Organization.cs).
 using System;
 using System.Collections.Generic;
+using System.Data.Common;
 using System.Linq;
 using System.Security;
 using System.ServiceModel;
@@ -34,10 +35,8 @@ namespace Microsoft.PowerPlatform.Dataverse.Client
         /// <summary>Connects with a connection string: Url, Username and Password (AuthType OAuth or AD).</summary>
         public ServiceClient(string dataverseConnectionString)
         {
-            var parts = dataverseConnectionString.Split(';')
-                .Select(p => p.Split(new[] { '=' }, 2))
-                .Where(p => p.Length == 2)
-                .ToDictionary(p => p[0].Trim(), p => p[1].Trim(), StringComparer.OrdinalIgnoreCase);
+            var builder = new DbConnectionStringBuilder { ConnectionString = dataverseConnectionString };
+            var parts = builder.Keys.Cast<string>().ToDictionary(k => k, k => builder[k].ToString(), StringComparer.OrdinalIgnoreCase);
             parts.TryGetValue("Url", out var url);
             parts.TryGetValue("Username", out var userName);
             parts.TryGetValue("Password", out var password);

@@ -49,7 +49,8 @@ namespace Episerver.Marketing.Connector.MSDynamics
         {
             _msDynamicsService.Authenticate(InstanceId);
 
-            var dataSource = GetDataSources().First(ds => ds.Id.Equals(id));
+            var dataSource = GetDataSources().FirstOrDefault(ds => ds.Id.Equals(id))
+                ?? throw new EntityNotFoundException($"Data source {id} not found", null);
             var fields = _msDynamicsService.GetEntityDefinition(InstanceId, dataSource.Name);
             int count = 0;
             return fields.Select(def => new Field { Id = count++, Name = def.Value }).ToList();

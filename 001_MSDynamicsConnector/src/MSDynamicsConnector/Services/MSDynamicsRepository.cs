@@ -55,14 +55,14 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
 
         public bool IsAuthenticated(Guid instanceId)
         {
-            return GetClient(instanceId) != null;
+            return ServiceClients.ContainsKey(instanceId) && GetClient(instanceId) != null;
         }
 
         public bool IsAuthenticated(ConnectorCredentials credentials)
         {
             try
             {
-                ServiceClients.Remove(credentials.ConnectorInstanceId);
+                if (ServiceClients.Remove(credentials.ConnectorInstanceId, out var previous)) (previous as IDisposable)?.Dispose();
                 var config = GetConfigurationFromCredential(credentials);
                 if (config == null)
                     throw new ConfigurationInvalidException($"Error authenticating with CRM instacne - {credentials.ConnectorInstanceId}");
@@ -123,7 +123,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
             if (!credentials.CredentialFields[CrmAddress].ToString().EndsWith(".dynamics.com", StringComparison.InvariantCultureIgnoreCase))
                 throw new ConfigurationInvalidException($"Unsupported or invalid CRM installation");
 
-            ServiceClients.Remove(credentials.ConnectorInstanceId);
+            if (ServiceClients.Remove(credentials.ConnectorInstanceId, out var previous)) (previous as IDisposable)?.Dispose();
             if (GetConfigurationFromCredential(credentials) == null)
                 throw new ConfigurationInvalidException($"Error authenticating with CRM instacne - {credentials.ConnectorInstanceId}");
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.Common;
 using System.Linq;
 using System.Security;
 
@@ -37,10 +38,11 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
         {
             try
             {
-                string crmConnString = "AuthType=OAuth;Url=" + crmAddress + ";Username=" + userName
-                                       + ";Password=" + password + ";AppId=" + appId
-                                       + ";RedirectUri=http://google.com;LoginPrompt=Auto";
+                string crmConnString = new DbConnectionStringBuilder { { "AuthType", "OAuth" }, { "Url", crmAddress }, { "Username", userName },
+                                       { "Password", password }, { "AppId", appId },
+                                       { "RedirectUri", "http://google.com" }, { "LoginPrompt", "Auto" } }.ConnectionString;
 
+                (crmServiceClient as IDisposable)?.Dispose();
                 crmServiceClient = new ServiceClient(crmConnString);
             }
             catch (Exception ex)

@@ -59,9 +59,12 @@ namespace Episerver.Marketing.Connector.MSDynamics.Views.Admin
             {
                 SetData(Connector as MSDynamicsConnector);
             }
-            catch
+            catch (Exception ex)
             {
-
+                pStatusMessage.InnerText = ex.Message;
+                pStatusMessage.Attributes["class"] = "EP-systemMessage EP-systemMessage-Warning";
+                pStatusMessage.Style["display"] = "block";
+                pStatusMessage.Visible = true;
             }
         }
 
@@ -246,7 +249,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Views.Admin
                         object applicationId;
                         if (currentCredentials.CredentialFields.TryGetValue(ApplicationId, out applicationId))
                         {
-                            if (uxCrmAddress.Text == applicationId.ToString())
+                            if (applicationId != null)
                             {
                                 uxApplicationId.Text = applicationId.ToString();
                             }
