@@ -341,6 +341,7 @@ namespace EPiServer.CRMConnector.Infrastructure
                         {
                             System.Diagnostics.Debug.WriteLine(ex.Message);
                         }
+                        log.Error(string.Format("Find failed for {0} : {1}", entity, ex.Message));
                         return;
                     }
 
@@ -359,6 +360,7 @@ namespace EPiServer.CRMConnector.Infrastructure
                     sb.Append(exc.Message);
                     sb.Append(",");
                 });
+                log.Error(sb.ToString());
             }
 
             return listOfResponses;

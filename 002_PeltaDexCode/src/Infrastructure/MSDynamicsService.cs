@@ -2,6 +2,7 @@ namespace EPiServer.MarketingAutomation.MSDynamicsService.Infrastructure
 {
     using System;
     using System.Collections.Generic;
+    using System.Data.Common;
     using System.Globalization;
     using System.Linq;
 
@@ -103,8 +104,9 @@ namespace EPiServer.MarketingAutomation.MSDynamicsService.Infrastructure
             this.Organisation = orgname;
 
             var organizationUrl = string.Format("{0}/{1}", crmAddress.TrimEnd('/'), orgname);
-            this.organizationService = new ServiceClient(string.Format(
-                "AuthType=AD;Url={0};Domain={1};Username={2};Password={3}", organizationUrl, domain, userName, password));
+            (this.organizationService as IDisposable)?.Dispose();
+            this.organizationService = new ServiceClient(new DbConnectionStringBuilder {
+                { "AuthType", "AD" }, { "Url", organizationUrl }, { "Domain", domain }, { "Username", userName }, { "Password", password } }.ConnectionString);
 
             return this.IsLoggedOn();
         }
@@ -130,11 +132,12 @@ namespace EPiServer.MarketingAutomation.MSDynamicsService.Infrastructure
         }
 
         /// <summary>
-        /// Checks the log on state against the CRM service
+        /// Checks the log on state against the CRM service, then releases the service client
         /// </summary>
         public void Logout()
         {
             var data = this.IsLoggedOn();
+            (this.organizationService as IDisposable)?.Dispose();
         }
 
         /// <summary>
