@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Web;
+using EPiServer.MarketingAutomationIntegration.MSDynamics.Contracts.Interfaces;
+using EPiServer.MarketingAutomationIntegration.MSDynamics.Framework;
 using EPiServer.MarketingAutomationIntegration.Services;
 using EPiServer.ServiceLocation;
 using Microsoft.Xrm.Sdk;
@@ -67,6 +70,35 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Tests
 
             crm.Update(new Entity("lead", leadId) { ["lastname"] = "Hopper-Murray" });
             Assert.Equal("Hopper", ServiceLocator.Current.GetInstance<IProviderServices>().ProfileService.GetCurrentProfile(0).Columns["lastname"]);
+        }
+
+        [Fact] // a manager made before the settings are saved
+        public void GetEntity_OnceTheSettingsAreSaved()
+        {
+            var manager = new MSDynamicsManager();
+            _mai.WithSettings();
+            var leadId = _mai.Crm().Create(new Entity("lead") { ["lastname"] = "Hopper" });
+
+            var entity = manager.GetEntity(new Dictionary<string, object> { { "id", leadId }, { "listId", 0 } });
+
+            Assert.Contains(new KeyValuePair<string, string>("lastname", "Hopper"), entity);
+        }
+
+        [Fact] // an entry expires at its time, however often it is read
+        public void Cache_ExpiresEntriesAtTheirTime()
+        {
+            var cache = ServiceLocator.Current.GetInstance<ICacheHelper>();
+            var key = Guid.NewGuid().ToString();
+            cache.Insert(key, "value", 0.05);
+
+            string value = null;
+            for (var second = 0; second < 4; second++)
+            {
+                Thread.Sleep(1000);
+                value = cache.Get<string>(key);
+            }
+
+            Assert.Null(value);
         }
 
         [Fact] // no tracking cookie, no profile

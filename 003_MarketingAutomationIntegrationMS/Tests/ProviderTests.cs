@@ -119,6 +119,11 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Tests
             Assert.Equal("Contoso", account["name"]);
             Assert.Equal("555-0100", account["telephone1"]);
             Assert.Equal(id.ToString(), HttpContext.Current.Response.Cookies["_msdmai_trk_1"].Value);
+
+            // a visitor who holds the cookie keeps it for a year
+            Mai.Request("http://localhost/", new HttpCookie("_msdmai_trk_1", Guid.NewGuid().ToString()));
+            _mai.Provider.UpsertTrackingCookie(id.ToString(), "1");
+            Assert.True(HttpContext.Current.Response.Cookies["_msdmai_trk_1"].Expires > DateTime.Now.AddDays(300));
         }
 
         [Fact]

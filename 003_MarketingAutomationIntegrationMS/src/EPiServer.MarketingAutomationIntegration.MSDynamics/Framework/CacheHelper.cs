@@ -16,7 +16,7 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Framework
         public virtual void Insert(string key, object value, double absoluteCacheMinutes)
         {
             _logger.Debug("Insert into cache, cache key: {0}", key);
-            CacheManager.Insert(key, value, new CacheEvictionPolicy(TimeSpan.FromMinutes(absoluteCacheMinutes), CacheTimeoutType.Sliding));
+            CacheManager.Insert(key, value, new CacheEvictionPolicy(TimeSpan.FromMinutes(absoluteCacheMinutes), CacheTimeoutType.Absolute));
         }
 
         public virtual T Get<T>(string key)

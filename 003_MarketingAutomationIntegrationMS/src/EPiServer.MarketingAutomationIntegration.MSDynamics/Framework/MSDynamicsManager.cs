@@ -57,13 +57,13 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Framework
 
         public MSDynamicsManager()
         {
+            this._cache = ServiceLocator.Current.GetInstance<ICacheHelper>();
             var credentials = this.GetMSDynamicsSettings();
             if (credentials != null && !string.IsNullOrEmpty(credentials.UserName))
             {
                 try
                 {
                     this._msDynamicsService = new MSDynamicsService(credentials.UserName, credentials.Password, credentials.CrmAddress, credentials.Domain, credentials.Organization);
-                    this._cache = ServiceLocator.Current.GetInstance<ICacheHelper>();
                 }
                 catch (Exception ex)
                 {

@@ -31,6 +31,7 @@ namespace EPiServer.MarketingAutomationIntegration.MSDynamics.Framework
 					if (cookie != null)
 					{
 						cookie.Value = value.ToString();
+						cookie.Expires = DateTime.Now.AddYears(1);
 						HttpContext.Current.Response.Cookies.Set(cookie);
 					}
 					else
