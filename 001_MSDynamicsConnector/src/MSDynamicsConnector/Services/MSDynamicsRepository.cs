@@ -55,14 +55,14 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
 
         public bool IsAuthenticated(Guid instanceId)
         {
-            return ServiceClients.ContainsKey(instanceId) && GetClient(instanceId) != null;
+            return ServiceClients.TryGetValue(instanceId, out var client) && client != null;
         }
 
         public bool IsAuthenticated(ConnectorCredentials credentials)
         {
             try
             {
-                if (ServiceClients.Remove(credentials.ConnectorInstanceId, out var previous)) (previous as IDisposable)?.Dispose();
+                RemoveServiceClient(credentials.ConnectorInstanceId);
                 var config = GetConfigurationFromCredential(credentials);
                 if (config == null)
                     throw new ConfigurationInvalidException($"Error authenticating with CRM instacne - {credentials.ConnectorInstanceId}");
@@ -123,7 +123,7 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
             if (!credentials.CredentialFields[CrmAddress].ToString().EndsWith(".dynamics.com", StringComparison.InvariantCultureIgnoreCase))
                 throw new ConfigurationInvalidException($"Unsupported or invalid CRM installation");
 
-            if (ServiceClients.Remove(credentials.ConnectorInstanceId, out var previous)) (previous as IDisposable)?.Dispose();
+            RemoveServiceClient(credentials.ConnectorInstanceId);
             if (GetConfigurationFromCredential(credentials) == null)
                 throw new ConfigurationInvalidException($"Error authenticating with CRM instacne - {credentials.ConnectorInstanceId}");
         }
@@ -197,6 +197,12 @@ namespace Episerver.Marketing.Connector.MSDynamics.Services
                 throw new ConfigurationInvalidException($"Error setting organization proxy for instance {instanceId}");
             
             return ServiceClients[instanceId];
+        }
+
+        private void RemoveServiceClient(Guid instanceId)
+        {
+            if (ServiceClients.Remove(instanceId, out var previous))
+                (previous as IDisposable)?.Dispose();
         }
 
         private void AddServiceClient(Guid instanceId, DynamicsConfiguration config)
